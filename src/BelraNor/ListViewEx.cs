@@ -213,15 +213,8 @@ namespace BelraNor
                             return 0;
                         }
 
-                        // Only 0 or 1 comes back: 1 when na is smaller, 0 otherwise.
-                        if (na >= nb)
-                        {
-                            return 0;
-                        }
-                        else
-                        {
-                            return 1;
-                        }
+                        // Positive when na is smaller, negative when larger, 0 when equal.
+                        return nb.CompareTo(na);
                     }
                 case 1:						// String
                     {
