@@ -54,10 +54,21 @@ public class ListViewExTests
     }
 
     [Fact]
-    public void NumberThatDoesNotParseComparesAsZero()
+    public void CellThatIsMissingOrDoesNotParseComparesAsZero()
     {
         ListViewItemComparer comparer = new ListViewItemComparer(0, true, 0, 10);
         Assert.Equal(0, comparer.Compare(new ListViewItem("FF"), new ListViewItem("5")));
+
+        // A row without the sorted column, by string and by date, in both directions and orders.
+        ListViewItem shortRow = new ListViewItem("a");
+        ListViewItem fullRow = new ListViewItem(new[] { "a", "2020-01-01" });
+        foreach (int type in new[] { 1, 2 })
+            foreach (bool bAsc in new[] { true, false })
+            {
+                comparer = new ListViewItemComparer(1, bAsc, type, 0);
+                Assert.Equal(0, comparer.Compare(shortRow, fullRow));
+                Assert.Equal(0, comparer.Compare(fullRow, shortRow));
+            }
     }
 
     [Fact]

@@ -29,7 +29,7 @@ namespace BelraNor
 
         /// <summary>
         /// Exports the list passed in, which need not be this control, to a file the user picks.
-        /// Nothing is written if the dialog is cancelled.
+        /// Nothing is written if the dialog is cancelled; a failed write is shown in a message box.
         /// </summary>
         public void GetListViewData(ListView lv)
         {
@@ -40,38 +40,40 @@ namespace BelraNor
             {
                 try
                 {
-                    StreamWriter swOutputStream = new StreamWriter(saveFileDialog1.FileName);
-
-                    ListView.ColumnHeaderCollection chHeaders = lv.Columns;
-
-                    // Every cell, header titles included, is followed by a tab, so each line ends
-                    // with a tab before CRLF.
-                    foreach (ColumnHeader chTemp in chHeaders)
-                        swOutputStream.Write(chTemp.Text + "\t");
-                    swOutputStream.Write("\r\n");
-
-                    foreach (ListViewItem item in lv.Items)
+                    using (StreamWriter swOutputStream = new StreamWriter(saveFileDialog1.FileName))
                     {
-                        // One cell per column. If a row has fewer subitems than there are columns,
-                        // the missing index throws and that cell is skipped, so the row comes out
-                        // shorter than the header.
-                        for (int i = 0; i < chHeaders.Count; i++)
-                            try
-                            {
-                                swOutputStream.Write(item.SubItems[i].Text + "\t");
-                            }
-                            catch (Exception)
-                            {
-                            }
+                        ListView.ColumnHeaderCollection chHeaders = lv.Columns;
 
+                        // Every cell, header titles included, is followed by a tab, so each line ends
+                        // with a tab before CRLF.
+                        foreach (ColumnHeader chTemp in chHeaders)
+                            swOutputStream.Write(chTemp.Text + "\t");
                         swOutputStream.Write("\r\n");
-                    }
 
-                    // Close flushes the buffered text to the file.
-                    swOutputStream.Close();
+                        foreach (ListViewItem item in lv.Items)
+                        {
+                            // One cell per column. If a row has fewer subitems than there are columns,
+                            // the missing index throws and that cell is skipped, so the row comes out
+                            // shorter than the header.
+                            for (int i = 0; i < chHeaders.Count; i++)
+                                try
+                                {
+                                    swOutputStream.Write(item.SubItems[i].Text + "\t");
+                                }
+                                catch (Exception)
+                                {
+                                }
+
+                            swOutputStream.Write("\r\n");
+                        }
+
+                        // Close flushes the buffered text to the file.
+                        swOutputStream.Close();
+                    }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message, "Export failed", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
         }
@@ -89,29 +91,30 @@ namespace BelraNor
                 // name, and the later one overwrites the file.
                 string fileName = Environment.GetEnvironmentVariable("temp") + "\\" + DateTime.Now.ToString().Replace("-", "_").Replace("/", "_").Replace(" ", "_").Replace(":", "_") + ".txt";
 
-                StreamWriter swOutputStream = new StreamWriter(fileName);
-
-                ListView.ColumnHeaderCollection chHeaders = lv.Columns;
-
-                foreach (ColumnHeader chTemp in chHeaders)
-                    swOutputStream.Write(chTemp.Text + "\t");
-                swOutputStream.Write("\r\n");
-
-                foreach (ListViewItem item in lv.Items)
+                using (StreamWriter swOutputStream = new StreamWriter(fileName))
                 {
-                    for (int i = 0; i < chHeaders.Count; i++)
-                        try
-                        {
-                            swOutputStream.Write(item.SubItems[i].Text + "\t");
-                        }
-                        catch (Exception)
-                        {
-                        }
+                    ListView.ColumnHeaderCollection chHeaders = lv.Columns;
 
+                    foreach (ColumnHeader chTemp in chHeaders)
+                        swOutputStream.Write(chTemp.Text + "\t");
                     swOutputStream.Write("\r\n");
-                }
 
-                swOutputStream.Close();
+                    foreach (ListViewItem item in lv.Items)
+                    {
+                        for (int i = 0; i < chHeaders.Count; i++)
+                            try
+                            {
+                                swOutputStream.Write(item.SubItems[i].Text + "\t");
+                            }
+                            catch (Exception)
+                            {
+                            }
+
+                        swOutputStream.Write("\r\n");
+                    }
+
+                    swOutputStream.Close();
+                }
 
                 return fileName;
             }
@@ -241,8 +244,7 @@ namespace BelraNor
                             }
                             catch (Exception)
                             {
-                                // A failed comparison gives 0 in one direction but 1 in this one.
-                                iResult = 1;
+                                iResult = 0;
                             }
                         }
 
@@ -273,7 +275,7 @@ namespace BelraNor
                             }
                             catch (Exception)
                             {
-                                iResult = 1;
+                                iResult = 0;
                             }
                         }
 
