@@ -132,7 +132,7 @@ namespace BelraNor
     {
         private int Column;
         private int Type;
-        private int param1;
+        private int numberBase;
         private bool bAsc;
 
         public ListViewItemComparer()
@@ -148,7 +148,7 @@ namespace BelraNor
             this.Column = Column;
             this.Type = Type;
             this.bAsc = bAsc;
-            this.param1 = param1;
+            this.numberBase = param1;
         }
 
         public virtual int Compare(Object x, Object y)
@@ -166,7 +166,7 @@ namespace BelraNor
                             {
                                 // Descending loads y into na and x into nb, so the same na < nb
                                 // test below serves both directions.
-                                switch (param1)
+                                switch (numberBase)
                                 {
                                     case 10:
                                         {
@@ -189,7 +189,7 @@ namespace BelraNor
                             }
                             else
                             {
-                                switch (param1)
+                                switch (numberBase)
                                 {
                                     case 10:
                                         {
